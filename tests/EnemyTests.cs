@@ -151,10 +151,10 @@ public class EnemyTests : SceneTest
     [Fact]
     public void FairyHoversFollowTrailsAndJumpStretchScalesByItsSpringBody()
     {
-        var player = Player(Vector3.up).transform;
+        var player = Player(Vector3.up * 2).transform;
         player.rotation = Quaternion.Euler(0, 90, 0);
         var fairy = new GameObject("Fairy").AddComponent<FairyAI>();
-        (fairy.player, fairy.transform.position) = (player, new Vector3(5, 1, 0));
+        (fairy.player, fairy.transform.position) = (player, new Vector3(5, 2, 0));
         var camera = new GameObject("Camera").AddComponent<Follow>();
         (camera.target, camera.transform.position) = (player, new Vector3(0, 5, 0));
         var model = new GameObject("Model");
@@ -162,13 +162,13 @@ public class EnemyTests : SceneTest
         model.SetActive(false);
         model.AddComponent<JumpStretch>().springBody = player;
         model.SetActive(true);
-        player.position = new Vector3(0, 1.5f, 0);
+        player.position = new Vector3(0, 3, 0);
         Engine.Run(3);
         // Two units from the player, height above it, facing it.
         Assert.Equal(2, (fairy.transform.position - player.position).magnitude, 1);
-        Assert.Equal(3, fairy.transform.position.y, 2);
+        Assert.Equal(4.5f, fairy.transform.position.y, 2);
         Assert.True(fairy.transform.forward.x < -0.9f);
-        Near(new Vector3(1, 1.5f, 0), camera.transform.position, 0.05f);
+        Near(new Vector3(1, 3, 0), camera.transform.position, 0.05f);
         Near(new Vector3(2, 3, 2), model.transform.localScale);
     }
 }

@@ -84,7 +84,7 @@ public class PlayerTests : SceneTest
         (health.maxHealth, health.hurtSound) = (2, Hurt);
         var beam = Object.Instantiate(Beam(), Vector3.zero, Quaternion.identity);
         (beam.velocity, beam.GetComponent<LaserImpact>().destructionDelay) = (new Vector3(0, 0, 10), 0.1f);
-        while (speaker.oneShots.Count == 0 && beam.position.z < 5)
+        for (var i = 0; i < 50 && speaker.oneShots.Count == 0; i++)
         {
             Engine.Step();
         }
