@@ -28,7 +28,7 @@ public static class Program
             var settings = words.Skip(1).Select(w => w.Split('=')).ToList();
             if (words.Length == 0 || !Number(words[0], out var seconds) || seconds < 0 || settings.Any(s => s.Length != 2 || !Number(s[1], out _)))
             {
-                Console.WriteLine($"cannot read \"{line}\": expected SECONDS [NAME=VALUE ...], such as 2 Vertical=1 Fire1=1");
+                Console.WriteLine($"cannot read \"{line}\": expected SECONDS [NAME=VALUE ...]");
                 continue;
             }
             settings.ForEach(s => Input.SetAxis(s[0], float.Parse(s[1], CultureInfo.InvariantCulture)));

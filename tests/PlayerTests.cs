@@ -5,7 +5,7 @@ using Xunit;
 
 public class PlayerTests : SceneTest
 {
-    static readonly AudioClip Hurt = new AudioClip("hurt");
+    static readonly AudioClip Hurt = new("hurt");
 
     static Rigidbody Vehicle(Vector3 position)
     {

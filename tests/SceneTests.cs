@@ -71,10 +71,7 @@ public class SceneTests : SceneTest
         player.AddComponent<GameOverOnDestroy>().scene = "GameOver";
         Engine.Step();
         Object.Destroy(player);
-        Engine.Run(2.96f);
-        Assert.Equal("Test", Scene);
-        Engine.Run(0.1f);
-        Assert.Equal("GameOver", Scene);
+        AssertLoadsAfter(3, "GameOver");
     }
 
     [Fact]
@@ -82,10 +79,16 @@ public class SceneTests : SceneTest
     {
         Box(Vector3.zero, 2, true).AddComponent<GameWinOnTrigger>().delay = 1;
         Body(new Vector3(0, 0, 1.4f)).velocity = new Vector3(0, 0, -10);
-        Engine.Run(0.96f);
+        AssertLoadsAfter(1, "Win");
+    }
+
+    // Not loaded just before the time, loaded just after it.
+    static void AssertLoadsAfter(float seconds, string scene)
+    {
+        Engine.Run(seconds - 0.04f);
         Assert.Equal("Test", Scene);
         Engine.Run(0.1f);
-        Assert.Equal("Win", Scene);
+        Assert.Equal(scene, Scene);
     }
 
     [Fact]

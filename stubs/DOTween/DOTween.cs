@@ -21,7 +21,9 @@ namespace DG.Tweening
         ErrorsOnly
     }
 
-    // A tween is its own wait for completion.
+    /// <summary>
+    /// A tween is its own wait for completion.
+    /// </summary>
     public abstract class Tween : CustomYieldInstruction
     {
         internal float duration, elapsed, start;
@@ -35,27 +37,21 @@ namespace DG.Tweening
         // time: from 0 to duration, into one play.
         internal abstract void Render(float time);
 
-        public Tween SetRelative()
-        {
-            relative = true;
-            return this;
-        }
+        public Tween SetRelative() => With(() => relative = true);
 
-        public Tween SetEase(Ease ease)
-        {
-            this.ease = ease;
-            return this;
-        }
+        public Tween SetEase(Ease ease) => With(() => this.ease = ease);
 
-        public Tween SetLoops(int loops, LoopType loopType)
-        {
-            (this.loops, this.loopType) = (loops, loopType);
-            return this;
-        }
+        public Tween SetLoops(int loops, LoopType loopType) => With(() => (this.loops, this.loopType) = (loops, loopType));
 
         public override bool keepWaiting => !done;
 
         public CustomYieldInstruction WaitForCompletion() => this;
+
+        Tween With(Action set)
+        {
+            set();
+            return this;
+        }
 
         internal void Advance(float deltaTime)
         {
@@ -223,7 +219,9 @@ namespace DG.Tweening
 
 namespace DG.Tweening.Plugins.Options
 {
-    // Basics imports this namespace, so it holds one type.
+    /// <summary>
+    /// Basics imports this namespace, so it holds one type.
+    /// </summary>
     public struct VectorOptions
     {
     }

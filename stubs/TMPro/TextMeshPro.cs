@@ -9,7 +9,7 @@ namespace TMPro
         string laidOut;
 
         public string text { get; set; } = string.Empty;
-        public TMP_TextInfo textInfo { get; } = new TMP_TextInfo();
+        public TMP_TextInfo textInfo { get; } = new();
 
         // Character c of line l is a quad from (c, -l - 1) to (c + 1, -l); a line ends with '\n'.
         public void ForceMeshUpdate()
@@ -21,10 +21,7 @@ namespace TMPro
             {
                 var (bottomLeft, topRight) = (new Vector3(i - first, -lines.Count - 1, 0), new Vector3(i - first + 1, -lines.Count, 0));
                 characters[i] = new TMP_CharacterInfo { bottomLeft = bottomLeft, topRight = topRight, isVisible = !char.IsWhiteSpace(text[i]), vertexIndex = i * 4 };
-                vertices[i * 4] = bottomLeft;
-                vertices[i * 4 + 1] = new Vector3(bottomLeft.x, topRight.y, 0);
-                vertices[i * 4 + 2] = topRight;
-                vertices[i * 4 + 3] = new Vector3(topRight.x, bottomLeft.y, 0);
+                new[] { bottomLeft, new Vector3(bottomLeft.x, topRight.y, 0), topRight, new Vector3(topRight.x, bottomLeft.y, 0) }.CopyTo(vertices, i * 4);
                 if (text[i] == '\n' || i == count - 1)
                 {
                     lines.Add(new TMP_LineInfo { firstCharacterIndex = first, lastCharacterIndex = i });
@@ -57,9 +54,9 @@ namespace TMPro
     public class TMP_TextInfo
     {
         public int characterCount, lineCount;
-        public TMP_CharacterInfo[] characterInfo = new TMP_CharacterInfo[0];
-        public TMP_LineInfo[] lineInfo = new TMP_LineInfo[0];
-        public TMP_MeshInfo[] meshInfo = { new TMP_MeshInfo { mesh = new Mesh(), vertices = new Vector3[0] } };
+        public TMP_CharacterInfo[] characterInfo = { };
+        public TMP_LineInfo[] lineInfo = { };
+        public TMP_MeshInfo[] meshInfo = { new TMP_MeshInfo { mesh = new Mesh() } };
     }
 
     public struct TMP_CharacterInfo

@@ -7,7 +7,9 @@ namespace UnityEngine
         public AudioClip(string name) => this.name = name;
     }
 
-    // Keeps each one-shot in oneShots for the host.
+    /// <summary>
+    /// Keeps each one-shot in oneShots for the host.
+    /// </summary>
     public sealed class AudioSource : Behaviour
     {
         public AudioClip clip;
@@ -85,7 +87,7 @@ namespace UnityEngine
 
     public sealed class Mesh : Object
     {
-        public Vector3[] vertices = new Vector3[0];
+        public Vector3[] vertices = { };
         public int[] triangles;
         public Vector2[] uv;
         public Vector3[] normals;
@@ -143,7 +145,7 @@ namespace UnityEngine
 
     public sealed class ParticleSystem : Component
     {
-        Particle[] particles = new Particle[0];
+        Particle[] particles = { };
         bool emitting = true;
         float rate = 10;
 

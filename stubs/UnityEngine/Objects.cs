@@ -144,7 +144,7 @@ namespace UnityEngine
         public T GetComponentInParent<T>() => gameObject.GetComponentInParent<T>();
         public T[] GetComponentsInChildren<T>() => gameObject.GetComponentsInChildren<T>();
 
-        internal virtual Component CloneFor(GameObject owner)
+        internal Component CloneFor(GameObject owner)
         {
             var copy = (Component)MemberwiseClone();
             copy.gameObject = owner;

@@ -138,7 +138,9 @@ namespace UnityEngine
 
     public record struct Ray(Vector3 origin, Vector3 direction);
 
-    // An axis-aligned box; only its lowest corner is asked for.
+    /// <summary>
+    /// An axis-aligned box; only its lowest corner is asked for.
+    /// </summary>
     public struct Bounds
     {
         public Vector3 min;
