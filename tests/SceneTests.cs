@@ -43,6 +43,7 @@ public class SceneTests : SceneTest
         Object.Destroy(text.gameObject);
         Engine.Step();
         DialogSystem.Speak("Anyone?", new AudioClip("echo"));
+        Assert.Equal("Bye", text.text);
     }
 
     [Fact]
