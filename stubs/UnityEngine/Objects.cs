@@ -216,15 +216,14 @@ namespace UnityEngine
 
         internal override void Kill()
         {
+            if (gameObject.activeInHierarchy)
+            {
+                Activate(false);
+            }
             if (awoken)
             {
-                if (isEnabled && gameObject.activeInHierarchy)
-                {
-                    Send("OnDisable");
-                }
                 Send("OnDestroy");
             }
-            Engine.coroutines.RemoveAll(c => c.owner == this);
             base.Kill();
         }
     }
