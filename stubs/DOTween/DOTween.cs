@@ -154,7 +154,10 @@ namespace DG.Tweening
                     {
                         tween.Advance(Time.deltaTime);
                     }
-                    tween.done |= !tween.alive;
+                    else
+                    {
+                        tween.done = true;
+                    }
                     if (tween.done)
                     {
                         tweens.Remove(tween);
