@@ -44,7 +44,7 @@ public class CubePool : MonoBehaviour
         // once.
         while (transform.childCount > size)
         {
-            var t = transform.GetChild(0);
+            var t = pool.Dequeue().obj.transform;
             t.parent = null;
             DestroyImmediate(t.gameObject);
         }

@@ -21,8 +21,8 @@ public class TurtleAI : EnemyAI
             facing = Random.value < 0.9f ? facing : -facing;
 
             GetComponent<Rigidbody>().AddForce(transform.forward * 3 + transform.up * 2, ForceMode.VelocityChange);
-            // Rotation target adds 45 degrees about the current up axis in euler space.
-            yield return transform.DORotate(transform.eulerAngles + transform.up * facing * 45, 0.5f).WaitForCompletion();
+            // Rotation target adds 45 degrees to the yaw in euler space.
+            yield return transform.DORotate(transform.eulerAngles + Vector3.up * facing * 45, 0.5f).WaitForCompletion();
         }
     }
 }

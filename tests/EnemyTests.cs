@@ -127,8 +127,9 @@ public class EnemyTests : SceneTest
     public void TurtleHopsForwardAndTurnsFortyFiveDegrees()
     {
         var turtle = Enemy<TurtleAI>(Vector3.zero);
+        turtle.transform.rotation = Quaternion.Euler(0, 0, 30);
         Engine.Run(0.1f);
-        Near(new Vector3(0, 2, 3), turtle.GetComponent<Rigidbody>().velocity);
+        Near(new Vector3(-1, 1.73f, 3), turtle.GetComponent<Rigidbody>().velocity);
         Engine.Run(0.4f);
         // 45 or, having turned the other way, 315.
         Assert.Equal(135, Math.Abs(turtle.transform.eulerAngles.y - 180), 0);

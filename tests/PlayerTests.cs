@@ -141,6 +141,9 @@ public class PlayerTests : SceneTest
         pool.GetCube(Vector3.one, color);
         pool.GetCube(Vector3.one, color);
         Assert.Same(cubes[0], pool.GetCube(Vector3.one, color));
+        pool.size = 2;
+        Engine.Step();
+        Assert.True(pool.GetCube(Vector3.one, color));
     }
 
     [Fact]

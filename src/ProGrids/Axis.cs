@@ -1,7 +1,7 @@
 namespace ProGrids
 {
     /// <summary>
-    /// None is 0. X, Y, Z and NegX take the single bits 1, 2, 4 and 8.
+    /// None is 0. Each other axis takes its own single bit.
     /// </summary>
     public enum Axis : int
     {
@@ -10,7 +10,7 @@ namespace ProGrids
         Y = 2,
         Z = 4,
         NegX = 8,
-        NegY = 22,
-        NegZ = 50
+        NegY = 16,
+        NegZ = 32
     }
 }

@@ -39,7 +39,7 @@ namespace UnityEngine
 
         public override string ToString() => $"({x:F2}, {y:F2}, {z:F2})";
 
-        internal N.Vector3 N => new N.Vector3(x, y, z);
+        internal N.Vector3 N => new(x, y, z);
     }
 
     public record struct Vector2(float x, float y)
@@ -54,7 +54,7 @@ namespace UnityEngine
         public int x, y, z;
 
         public static Vector3Int FloorToInt(Vector3 v) =>
-            new Vector3Int { x = (int)MathF.Floor(v.x), y = (int)MathF.Floor(v.y), z = (int)MathF.Floor(v.z) };
+            new() { x = (int)MathF.Floor(v.x), y = (int)MathF.Floor(v.y), z = (int)MathF.Floor(v.z) };
 
         public static implicit operator Vector3(Vector3Int v) => new Vector3(v.x, v.y, v.z);
     }
@@ -73,10 +73,10 @@ namespace UnityEngine
         public static Quaternion identity => new(N.Quaternion.Identity);
 
         public static Quaternion Euler(float x, float y, float z) =>
-            new Quaternion(N.Quaternion.CreateFromYawPitchRoll(y * Radians, x * Radians, z * Radians));
+            new(N.Quaternion.CreateFromYawPitchRoll(y * Radians, x * Radians, z * Radians));
 
         public static Quaternion AngleAxis(float angle, Vector3 axis) =>
-            new Quaternion(N.Quaternion.CreateFromAxisAngle(axis.normalized.N, angle * Radians));
+            new(N.Quaternion.CreateFromAxisAngle(axis.normalized.N, angle * Radians));
 
         // World up stays up.
         public static Quaternion LookRotation(Vector3 forward)
@@ -127,7 +127,7 @@ namespace UnityEngine
         public static Color Lerp(Color a, Color b, float t)
         {
             t = Math.Clamp(t, 0, 1);
-            return new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t);
+            return new(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t);
         }
     }
 
