@@ -13,11 +13,11 @@ public class Basics : MonoBehaviour
 
         // SetRelative makes the target an offset; yoyo loops forever between start and start plus
         // offset.
-        var tweenA = cubeA.DOMove(new Vector3(-2, 2, 0), 1)
+        cubeA.DOMove(new Vector3(-2, 2, 0), 1)
             .SetRelative()
             .SetLoops(-1, LoopType.Yoyo);
 
-        var tweenB = DOTween.To(() => cubeB.position, x => cubeB.position = x, new Vector3(-2, 2, 0), 1)
+        DOTween.To(() => cubeB.position, x => cubeB.position = x, new Vector3(-2, 2, 0), 1)
             .SetRelative()
             .SetLoops(-1, LoopType.Yoyo);
     }
