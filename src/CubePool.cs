@@ -32,9 +32,9 @@ public class CubePool : MonoBehaviour
     void Awake()
     {
         instance = this;
-        foreach (var t in transform)
+        foreach (Transform t in transform)
         {
-            pool.Enqueue(new Cube {obj = ((Transform) t).gameObject});
+            pool.Enqueue(new Cube {obj = t.gameObject});
         }
     }
 
