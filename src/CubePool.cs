@@ -66,16 +66,16 @@ public class CubePool : MonoBehaviour
 
             int ptr = 0;
             // Only active cubes become particles, so ptr ends at the count to draw.
-            foreach (var k in pool)
+            foreach (var cube in pool)
             {
-                if (k.obj.activeSelf)
+                if (cube.obj.activeSelf)
                 {
-                    particles[ptr].position = k.obj.transform.position;
+                    particles[ptr].position = cube.obj.transform.position;
                     particles[ptr].remainingLifetime = 1;
-                    particles[ptr].rotation3D = k.obj.transform.eulerAngles;
+                    particles[ptr].rotation3D = cube.obj.transform.eulerAngles;
                     particles[ptr].startSize = 1;
-                    particles[ptr].startSize3D = k.size;
-                    particles[ptr].startColor = k.color;
+                    particles[ptr].startSize3D = cube.size;
+                    particles[ptr].startColor = cube.color;
                     ++ptr;
 
                 }
