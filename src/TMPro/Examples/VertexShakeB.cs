@@ -38,7 +38,7 @@ namespace TMPro.Examples
         void Start()
         {
             // Started in Start so that Awake has already cached m_TextComponent.
-            StartCoroutine(AnimateVertexColors());
+            StartCoroutine(AnimateVertexPositions());
         }
 
         void ON_TEXT_CHANGED(UnityEngine.Object obj)
@@ -49,7 +49,7 @@ namespace TMPro.Examples
                 hasTextChanged = true;
         }
 
-        IEnumerator AnimateVertexColors()
+        IEnumerator AnimateVertexPositions()
         {
             // Force an update of the mesh to get valid information.
             m_TextComponent.ForceMeshUpdate();
@@ -143,7 +143,7 @@ namespace TMPro.Examples
                         // A new factor for every character every tick: 0.95 to 1.05, so at most 5%
                         // shrink or growth.
                         float scale = Random.Range(0.95f, 1.05f);
-                        Matrix4x4 matrix = Matrix4x4.TRS(Vector3.one, Quaternion.identity, (Vector3.one * scale));
+                        Matrix4x4 matrix = Matrix4x4.TRS(Vector3.one, Quaternion.identity, Vector3.one * scale);
 
                         copyOfVertices[meshIndex][vertexIndex + 0] = matrix.MultiplyPoint3x4(copyOfVertices[meshIndex][vertexIndex + 0]);
                         copyOfVertices[meshIndex][vertexIndex + 1] = matrix.MultiplyPoint3x4(copyOfVertices[meshIndex][vertexIndex + 1]);
